@@ -51,8 +51,8 @@ namespace wsAtt
                     PID = "0931"; //this hexidecimal value comes from the registry
                     attFactor = 4;
                     break;
-                // This case leaves PID unset, so the port lookup below runs with a null pid.
                 case viUsbAttModel.UDA402_30:
+                    PID = "0931"; //this hexidecimal value comes from the registry
                     attFactor = 4;
                     break;
                 default:
@@ -151,9 +151,7 @@ namespace wsAtt
                 string ret = string.Empty;
                 ret = string.Empty;
 
-                // WriteLine already appends the port's NewLine, so the command ends with that
-                // terminator followed by an extra '\n'.
-                serPort.WriteLine(cmd + '\n');
+                serPort.WriteLine(cmd);
 
                 // Spins until at least one character has arrived, so the reply can come back
                 // partial. The port's read timeout does not bound this loop, because ReadExisting

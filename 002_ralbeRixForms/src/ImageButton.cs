@@ -19,6 +19,8 @@ namespace ralbeRix.Forms {
 			BackColor=Color.FromArgb(64, 64, 64);
 			Enter+=new EventHandler(this.ImageButton_Enter);
 			Leave+=new EventHandler(this.ImageButton_Leave);
+			MouseHover+=new EventHandler(this.ImageButton_MouseHover);
+			MouseLeave+=new EventHandler(this.ImageButton_MouseLeave);
 		}
 		#endregion
 		#region event

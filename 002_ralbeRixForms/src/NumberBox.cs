@@ -137,16 +137,16 @@ namespace ralbeRix.Forms {
 			string text=this.Text;
 
 
-			// The first and last characters are never examined.
-			for (int i=1; i<text.Length-1; i++) {
+			for (int i=0; i<text.Length; i++) {
 				if (text[i]<'0' || text[i]>'9') {
 					if (text[i]==','||text[i]=='.') {
 						continue;
 					}
-					text=text.Remove(i);
+					text=text.Remove(i, 1);
 					i--;
 				}
 			}
+			this.Text=text;
 
 			try {
 				GetNumber();
