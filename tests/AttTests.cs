@@ -1,4 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using wsAtt;
 using Xunit;
 
@@ -63,6 +67,42 @@ namespace wsAtt.Tests
             Assert.Equal("SECOND\n", att.Write("SECOND", out success));
             Assert.True(success);
             att.Close();
+        }
+
+        [Fact]
+        public void Write_fails_when_the_device_stays_silent()
+        {
+            // a pseudo-terminal that takes every command and never answers
+            Process silent = Process.Start("socat", "PTY,link=" + port + "_silent,raw,echo=0 PTY,raw,echo=0");
+            try
+            {
+                while (!File.Exists(port + "_silent") && !silent.HasExited) Thread.Sleep(100);
+                viUsbAtt att = new viUsbAtt();
+                att.PortName = port + "_silent";
+                Assert.True(att.Open());
+                string reply = null, box = null;
+                bool success = true;
+                Thread write = new Thread(() =>
+                {
+                    // closes the error box that Write shows
+                    System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += delegate { if (Application.OpenForms.Count > 0) { box = Application.OpenForms[0].Text; Application.OpenForms[0].Close(); } };
+                    timer.Start();
+                    reply = att.Write("UATT 40", out success);
+                });
+                write.IsBackground = true;
+                write.Start();
+                Assert.True(write.Join(10000));
+                Assert.Equal("", reply);
+                Assert.False(success);
+                Assert.Equal("Fail To Write Usb Port", box);
+                att.Close();
+            }
+            finally
+            {
+                silent.Kill();
+                File.Delete(port + "_silent");
+            }
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ralbeRix.Forms;
 using Xunit;
@@ -15,6 +17,13 @@ namespace ralbeRix.Forms.Tests
 		static void Raise(Control control, string method, EventArgs e)
 		{
 			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] {e});
+		}
+
+		// Sends a key press through the control's message handling, as a real key press arrives.
+		static void Press(Control control, Keys key)
+		{
+			Message m=Message.Create(control.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+			typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] {m});
 		}
 
 		static Bitmap Draw(Action<Graphics> draw, int width, int height)
@@ -153,12 +162,21 @@ namespace ralbeRix.Forms.Tests
 		{
 			NumberBox box=NumberBoxFromZero();
 			int changes=0;
-			box.NumberChanged+=delegate { changes++; };
+			decimal seen=0;
+			box.NumberChanged+=delegate { changes++; seen=box.Number; };
 			box.Number=1234567;
 			Assert.Equal("1,234,567", box.Text);
+			Assert.Equal(1234567, seen);
 			box.DecimalPlaces=2;
-			box.Number=1234.5m;
-			Assert.Equal("1,234.50", box.Text);
+			CultureInfo culture=Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture=new CultureInfo("de-DE");
+			try {
+				box.Number=1234.5m;
+				Assert.Equal("1,234.50", box.Text);
+				Assert.Equal(1234.5m, seen);
+			} finally {
+				Thread.CurrentThread.CurrentCulture=culture;
+			}
 			box.Number=5000000000m;
 			Assert.Equal("4,000,000,000.00", box.Text);
 			box.Number=-1;
@@ -185,6 +203,16 @@ namespace ralbeRix.Forms.Tests
 			box.NumberDown();
 			Assert.Equal("234", box.Text);
 			Assert.Equal(5, changes);
+
+			box.Number=1234;
+			box.SelectionStart=3;
+			Press(box, Keys.Left);
+			Assert.Equal(2, box.SelectionStart);
+			Press(box, Keys.Left);
+			Press(box, Keys.Left);
+			Assert.Equal(1, box.SelectionStart);
+			Press(box, Keys.Right);
+			Assert.Equal(2, box.SelectionStart);
 		}
 
 		[Fact]

@@ -38,7 +38,7 @@ namespace wsAtt
             }
         }
 
-        public SerialPort serPort = new SerialPort();
+        public SerialPort serPort = new SerialPort() { ReadTimeout = 1000 };
         private decimal attFactor = 4;
 
         public viUsbAtt(viUsbAttModel model)
@@ -137,7 +137,7 @@ namespace wsAtt
             //but because this attenuator operates in 0.25dBm units the value is multiplied 
             //by factor of 4
 
-            string cmd = "UATT " + (attFactor * _att).ToString();
+            string cmd = "UATT " + (attFactor * _att).ToString(System.Globalization.CultureInfo.InvariantCulture);
             return Write(cmd, out sucess);
 
         }
@@ -153,13 +153,12 @@ namespace wsAtt
 
                 serPort.WriteLine(cmd);
 
-                // Spins until at least one character has arrived, so the reply can come back
-                // partial. The port's read timeout does not bound this loop, because ReadExisting
-                // returns an empty string instead of throwing; a silent device keeps the caller
-                // blocked here.
+                // Waits for the first character, then takes what else has arrived, so the reply can
+                // come back partial. ReadChar throws when nothing arrives within the port's read
+                // timeout, so a silent device is reported as a failure.
                 while (ret.Length == 0)
                 {
-                    ret = serPort.ReadExisting();
+                    ret = (char)serPort.ReadChar() + serPort.ReadExisting();
                 }
 
                 sucess = true;
@@ -234,8 +233,10 @@ namespace wsAtt
             try
             {
                 // OpenSubKey returns null when no device with this VID/PID has ever been
-                // enumerated, so the next line throws and an error box is shown.
+                // enumerated; then no port belongs to it.
                 reg = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB\" + DeviceId);
+                if (reg == null)
+                    return retvalue;
 
                 array = reg.GetSubKeyNames();
 
@@ -245,10 +246,12 @@ namespace wsAtt
                     // previous subkey.
                     reg = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB\" + DeviceId);
                     reg = reg.OpenSubKey(key);
+                    if (reg.GetValue("FriendlyName") == null)
+                        continue;
                     string temp = reg.GetValue("FriendlyName").ToString();
                     // FriendlyName is expected to end in "(COMn)"; the text inside the last
-                    // parentheses is compared with the port name. A missing value or parentheses
-                    // throws, and the catch reports it and returns false.
+                    // parentheses is compared with the port name. An instance without the value is
+                    // skipped; missing parentheses throw, and the catch reports it and returns false.
                     p = temp.LastIndexOf('(') + 1;
                     p2 = temp.LastIndexOf(')');
 

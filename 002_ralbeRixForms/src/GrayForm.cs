@@ -94,7 +94,8 @@ namespace ralbeRix.Forms
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
-			e.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), 1, 1);
+			using (SolidBrush brush=new SolidBrush(ForeColor))
+				e.Graphics.DrawString(Text, Font, brush, 1, 1);
 		}
 		#endregion
 	}

@@ -52,6 +52,7 @@ namespace ralbeRix.Forms {
 			// Region clips both painting and mouse hits to the ellipse inscribed in the client
 			// area.
 			Region=new Region(path);
+			path.Dispose();
 		}
 		#endregion
 	}

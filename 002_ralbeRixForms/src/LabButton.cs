@@ -71,11 +71,14 @@ namespace ralbeRix.Forms
 			// Centres the label. On a 15x15 control, a 9x14 string starts at (3, 0.5).
 			PointF pt=new PointF((Width-size.Width)/2, (Height-size.Height)/2);
 			if (ShowOuter) {
-				g.FillPie(new SolidBrush(ForeColor), rect, 0, 360);
-				g.DrawString(Lab, Font, new SolidBrush(BackColor), pt);
+				using (SolidBrush brush=new SolidBrush(ForeColor))
+					g.FillPie(brush, rect, 0, 360);
+				using (SolidBrush brush=new SolidBrush(BackColor))
+					g.DrawString(Lab, Font, brush, pt);
 			} else {
 				Pen pen=new Pen(ForeColor, 1.0f);
-				g.DrawString(Lab, Font, new SolidBrush(ForeColor), pt);
+				using (SolidBrush brush=new SolidBrush(ForeColor))
+					g.DrawString(Lab, Font, brush, pt);
 				g.DrawEllipse(pen, rect);
 				pen.Dispose();
 			}
@@ -91,6 +94,7 @@ namespace ralbeRix.Forms
 			bg=bgc.Allocate(e.Graphics, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height));
 			OnDraw(bg.Graphics);
 			bg.Render(e.Graphics);
+			bg.Dispose();
 		}
 		#endregion
 	}

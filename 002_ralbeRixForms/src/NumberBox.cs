@@ -3,6 +3,7 @@
 ///////////////////////////////////////////
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -62,11 +63,10 @@ namespace ralbeRix.Forms {
 					return;
 				}
 				number=value;
-				
+				UpdateText();
+
 				if (NumberChanged !=null)
 					NumberChanged(this, new EventArgs());
-
-				UpdateText();
 			}
 		}
 		/// <summary>
@@ -106,6 +106,7 @@ namespace ralbeRix.Forms {
 					NumberDown();
 					break;
 				case Keys.Left:
+					e.Handled=true;
 					// The caret is kept at index 1 or later.
 					if (SelectionStart>1)
 						SelectionStart--;
@@ -113,6 +114,7 @@ namespace ralbeRix.Forms {
 						SelectionStart=1;
 					break;
 				case Keys.Right:
+					e.Handled=true;
 					if (SelectionStart<Text.Length-1)
 						SelectionStart++;
 					break;
@@ -176,7 +178,7 @@ namespace ralbeRix.Forms {
 
 			// Convert.ToDecimal throws on text that is not a number; ValidateText catches this and
 			// returns false.
-			number=Convert.ToDecimal(Text.Trim(','));
+			number=Convert.ToDecimal(Text.Trim(','), CultureInfo.InvariantCulture);
 			return count;
 		}
 
@@ -210,7 +212,7 @@ namespace ralbeRix.Forms {
 			if (number>NumberMax)
 				number=NumberMax;
 
-			string text=number.ToString("F"+DecimalPlaces);
+			string text=number.ToString("F"+DecimalPlaces, CultureInfo.InvariantCulture);
 			int index=text.Length;
 			if (DecimalPlaces>0) {
 				index=text.Length-DecimalPlaces-1;

@@ -46,6 +46,7 @@ namespace ralbeRix.Forms {
 			// The Region is rebuilt on every draw, clipping both painting and clicks to the
 			// inscribed ellipse.
 			Region=new Region(path);
+			path.Dispose();
 			if (ShowOuter) {
 				g.Clear(Color.FromArgb(128, Color.Red));
 			} else {
@@ -56,6 +57,7 @@ namespace ralbeRix.Forms {
 			// The X runs corner to corner, and the elliptical region trims its ends to the circle.
 			g.DrawLine(pen, 0, 0, Width, Height);
 			g.DrawLine(pen, Width, 0, 0, Height);
+			pen.Dispose();
 			pen=new Pen(BackColor, 2.0f);
 			// A 2-pixel ring in the back colour covers the jagged clipped edge.
 			g.DrawEllipse(pen, rect);
@@ -69,6 +71,7 @@ namespace ralbeRix.Forms {
 			bg=bgc.Allocate(e.Graphics, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height));
 			OnDraw(bg.Graphics);
 			bg.Render(e.Graphics);
+			bg.Dispose();
 		}
 		#endregion
 	}
