@@ -149,7 +149,6 @@ namespace wsAtt
             try
             {
                 string ret = string.Empty;
-                ret = string.Empty;
 
                 serPort.WriteLine(cmd);
 
@@ -222,10 +221,10 @@ namespace wsAtt
         public bool CheckPort(string portname, string pid)
         {
             bool retvalue = false;
-            string[] array;
+            string[] instances;
             RegistryKey reg;
-            int p = 0;
-            int p2 = 0;
+            int start;
+            int end;
 
             // VID and PID are hex strings matched against the registry key name, for example
             // "Vid_2047&Pid_0931".
@@ -238,9 +237,9 @@ namespace wsAtt
                 if (reg == null)
                     return retvalue;
 
-                array = reg.GetSubKeyNames();
+                instances = reg.GetSubKeyNames();
 
-                foreach (string key in array)
+                foreach (string key in instances)
                 {
                     // Reopens the device key for each instance, because reg was moved to the
                     // previous subkey.
@@ -248,14 +247,14 @@ namespace wsAtt
                     reg = reg.OpenSubKey(key);
                     if (reg.GetValue("FriendlyName") == null)
                         continue;
-                    string temp = reg.GetValue("FriendlyName").ToString();
+                    string friendlyName = reg.GetValue("FriendlyName").ToString();
                     // FriendlyName is expected to end in "(COMn)"; the text inside the last
                     // parentheses is compared with the port name. An instance without the value is
                     // skipped; missing parentheses throw, and the catch reports it and returns false.
-                    p = temp.LastIndexOf('(') + 1;
-                    p2 = temp.LastIndexOf(')');
+                    start = friendlyName.LastIndexOf('(') + 1;
+                    end = friendlyName.LastIndexOf(')');
 
-                    if (temp.Substring(p, p2 - p) == portname)
+                    if (friendlyName.Substring(start, end - start) == portname)
                         retvalue = true;
                 }
             }
