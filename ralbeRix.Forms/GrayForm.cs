@@ -45,8 +45,8 @@ namespace ralbeRix.Forms
 			//
 			// systemClose1
 			//
-			this.systemClose1.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
-			this.systemClose1.BackColor = System.Drawing.Color.FromArgb(((Int32)(64)), ((Int32)(64)), ((Int32)(64)));
+			this.systemClose1.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			this.systemClose1.BackColor = System.Drawing.Color.FromArgb(64, 64, 64);
 			this.systemClose1.ForeColor = System.Drawing.Color.Wheat;
 			this.systemClose1.Location = new System.Drawing.Point(279, 6);
 			this.systemClose1.Name = "systemClose1";
@@ -56,10 +56,10 @@ namespace ralbeRix.Forms
 			//
 			// GrayForm
 			//
-			this.BackColor = System.Drawing.Color.FromArgb(((Int32)(64)), ((Int32)(64)), ((Int32)(64)));
+			this.BackColor = System.Drawing.Color.FromArgb(64, 64, 64);
 			this.ClientSize = new System.Drawing.Size(300, 160);
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.systemClose1});
-			this.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((Byte)(0)));
+			this.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 			this.ForeColor = System.Drawing.Color.White;
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.Name = "GrayForm";

@@ -46,9 +46,8 @@ namespace ralbeRix.Forms {
 				return;
 			pevent.Graphics.DrawImage(Image, 0, 0, Width, Height);
 			GraphicsPath path=new GraphicsPath();
-			Rectangle rect=ClientRectangle;
 
-			path.AddEllipse(rect);
+			path.AddEllipse(ClientRectangle);
 			// Region clips both painting and mouse hits to the ellipse inscribed in the client
 			// area.
 			Region=new Region(path);

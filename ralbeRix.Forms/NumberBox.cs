@@ -228,7 +228,7 @@ namespace ralbeRix.Forms {
 
 			// The caret keeps its distance from the right end, so it stays on the same digit after
 			// commas shift.
-			int pos= (Text.Length)-SelectionStart;
+			int pos=Text.Length-SelectionStart;
 			Text=text;
 
 			pos=text.Length-pos;
