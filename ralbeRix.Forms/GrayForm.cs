@@ -52,7 +52,7 @@ namespace ralbeRix.Forms
 			this.systemClose1.Name = "systemClose1";
 			this.systemClose1.Size = new System.Drawing.Size(15, 15);
 			this.systemClose1.TabIndex = 0;
-			this.systemClose1.Click += new System.EventHandler(this.subClose_Click);
+			this.systemClose1.Click += new System.EventHandler(this.systemClose1_Click);
 			//
 			// GrayForm
 			//
@@ -83,7 +83,7 @@ namespace ralbeRix.Forms
 			systemClose1.Location = new Point(Width - systemClose1.Width - 6, 6);
 		}
 
-		private void subClose_Click(object sender, System.EventArgs e)
+		private void systemClose1_Click(object sender, System.EventArgs e)
 		{
 			// Closing through the round button reports Cancel to a ShowDialog caller.
 			this.DialogResult = DialogResult.Cancel;

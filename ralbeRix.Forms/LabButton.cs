@@ -38,7 +38,7 @@ namespace ralbeRix.Forms
 			rect.Inflate(-1, -1);
 			MouseHover+=new EventHandler(SystemClose_MouseHover);
 			MouseLeave+=new EventHandler(SystemClose_MouseLeave);
-			SizeChanged+=new EventHandler(UserButton_SizeChanged);
+			SizeChanged+=new EventHandler(LabButton_SizeChanged);
 		}
 		public virtual void SystemClose_MouseHover(object sender, System.EventArgs e) {
 			ShowOuter=true;
@@ -55,7 +55,7 @@ namespace ralbeRix.Forms
 			get;
 			set;
 		}
-		private void UserButton_SizeChanged(object sender, System.EventArgs e)
+		private void LabButton_SizeChanged(object sender, System.EventArgs e)
 		{
 			// rect must follow the size, since OnDraw uses it for both the circle and the filled
 			// pie.
