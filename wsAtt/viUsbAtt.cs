@@ -245,9 +245,9 @@ namespace wsAtt
                     // previous subkey.
                     reg = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB\" + DeviceId);
                     reg = reg.OpenSubKey(key);
-                    if (reg.GetValue("FriendlyName") == null)
+                    string friendlyName = reg.GetValue("FriendlyName")?.ToString();
+                    if (friendlyName == null)
                         continue;
-                    string friendlyName = reg.GetValue("FriendlyName").ToString();
                     // FriendlyName is expected to end in "(COMn)"; the text inside the last
                     // parentheses is compared with the port name. An instance without the value is
                     // skipped; missing parentheses throw, and the catch reports it and returns false.
