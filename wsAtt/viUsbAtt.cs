@@ -148,17 +148,12 @@ namespace wsAtt
 
             try
             {
-                string ret = string.Empty;
-
                 serPort.WriteLine(cmd);
 
                 // Waits for the first character, then takes what else has arrived, so the reply can
                 // come back partial. ReadChar throws when nothing arrives within the port's read
                 // timeout, so a silent device is reported as a failure.
-                while (ret.Length == 0)
-                {
-                    ret = (char)serPort.ReadChar() + serPort.ReadExisting();
-                }
+                string ret = (char)serPort.ReadChar() + serPort.ReadExisting();
 
                 sucess = true;
                 return ret;
